@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ChangeObjective : MonoBehaviour
+{
+    public void setText(string text)
+    {
+        GetComponent<Text>().text = text;
+    }
+}
