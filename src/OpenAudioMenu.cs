@@ -69,8 +69,8 @@ public class OpenAudioMenu : MonoBehaviour
 
     public void ChangeVolume()
     {
-        // Intended as the slider's change callback; it only saves, so the volume value is stored
-        // and nothing here applies it to audio.
+        // The slider's change callback: applies the volume and saves it.
+        AudioListener.volume = VolumeSlider.value;
         Save();
     }
 
@@ -78,6 +78,7 @@ public class OpenAudioMenu : MonoBehaviour
     {
         float tempVolume = PlayerPrefs.GetFloat("musicVolume");
         VolumeSlider.value = tempVolume;
+        AudioListener.volume = tempVolume;
     }
     
     public void Save()
