@@ -5,8 +5,6 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Rendering;
-using UnityEngine.Rendering.Universal;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -68,7 +66,7 @@ public static partial class Program
                 if (words[0] == "touch") Host.Touch(first, Named(2));
                 else Host.Untouch(first, Named(2));
                 break;
-            case "send" when first != null && words.Length >= 3:
+            case "send" when first != null && (words.Length == 3 || words.Length == 4 && numbers[2] != null):
                 first.SendMessage(words[2], words.Length > 3 ? numbers[2] : null);
                 break;
             default:

@@ -225,7 +225,7 @@ namespace UnityEngine
             }
             for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
                 FixedStep();
-            foreach (var b in Behaviours()) if (b.isOn) b.Call("Update");
+            foreach (var b in Behaviours()) if (b.isOn && b.started) b.Call("Update");
             foreach (var c in running) if (!c.owner.isOn || !c.Step()) coroutines.Remove(c);
             if (SceneManager.pending is int index) Load(index);
         }
