@@ -70,8 +70,6 @@ namespace UnityEngine
             float wa = MathF.Sin((1f - t) * theta) / s, wb = sign * MathF.Sin(t * theta) / s;
             return new Quaternion(wa * from.x + wb * to.x, wa * from.y + wb * to.y, wa * from.z + wb * to.z, wa * from.w + wb * to.w);
         }
-
-        public override string ToString() => $"({x:0.###}, {y:0.###}, {z:0.###}, {w:0.###})";
     }
 
     public static class Mathf

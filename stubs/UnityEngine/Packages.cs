@@ -84,13 +84,7 @@ namespace UnityEngine.InputSystem
         internal static readonly List<InputActionMap> all = new List<InputActionMap>();
         internal readonly List<InputAction> actions = new List<InputAction>();
 
-        public InputActionMap(string name)
-        {
-            this.name = name;
-            all.Add(this);
-        }
-
-        public string name { get; }
+        public InputActionMap(string name) => all.Add(this);
 
         public InputAction AddAction(string name)
         {
