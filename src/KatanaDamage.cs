@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -10,11 +11,17 @@ public class KatanaDamage : MonoBehaviour
     KatanaSwing katanaSwing;
 
     private EnemyHealth enemyHealth;
+    private readonly HashSet<EnemyHealth> hitThisSwing = new HashSet<EnemyHealth>(); // Each enemy takes one hit a swing
 
     void Start()
     {
         // Looked up on the same GameObject; without it no hit ever lands.
         katanaSwing = GetComponent<KatanaSwing>(); // Reference the KatanaSwing script
+    }
+
+    void Update()
+    {
+        if (katanaSwing != null && !katanaSwing.isSwinging) hitThisSwing.Clear();
     }
 
     private void OnTriggerEnter2D(Collider2D collision)
@@ -24,15 +31,15 @@ public class KatanaDamage : MonoBehaviour
             enemyHealth = collision.GetComponent<EnemyHealth>();
         }
         else return;
-        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && enemyHealth != null) // Ensure player is swinging
+        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && enemyHealth != null && hitThisSwing.Add(enemyHealth)) // Ensure player is swinging
         {
             enemyHealth.TakeDamage(damage);            
         }
     }
 
     /// <summary>
-    /// Runs every physics step while overlapping, so one swing deals damage repeatedly, once per
-    /// step, not once per hit.
+    /// Runs every physics step while overlapping, so an enemy already inside when the swing starts
+    /// is hit too, once a swing.
     /// </summary>
     private void OnTriggerStay2D(Collider2D collision)
     {
@@ -41,7 +48,7 @@ public class KatanaDamage : MonoBehaviour
             enemyHealth = collision.GetComponent<EnemyHealth>();
         }
         else return;
-        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && enemyHealth != null) // Ensure player is swinging
+        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && enemyHealth != null && hitThisSwing.Add(enemyHealth)) // Ensure player is swinging
         {
             enemyHealth.TakeDamage(damage);           
         }

@@ -49,12 +49,7 @@ public class KatanaSwing : MonoBehaviour
         playerActions.Attack.performed += OnAttack;
         playerActions.Dash.performed += OnDash;
         playerActions.Move.performed += OnMove;
-        // This lambda is never unsubscribed, so each enable adds one more handler.
-        playerActions.Move.canceled += ctx =>
-        {
-            // Keeps only the sign, so the facing survives the stick returning to centre.
-            lastRememberedInput = lastRememberedInput >= 0f ? +1f : -1f;
-        };
+        playerActions.Move.canceled += OnMoveCanceled;
     }
 
     void OnDisable()
@@ -62,6 +57,7 @@ public class KatanaSwing : MonoBehaviour
         playerActions.Attack.performed -= OnAttack;
         playerActions.Dash.performed -= OnDash;
         playerActions.Move.performed -= OnMove;
+        playerActions.Move.canceled -= OnMoveCanceled;
         playerActions.Disable();
     }
 
@@ -72,6 +68,12 @@ public class KatanaSwing : MonoBehaviour
         // A 0.1 dead zone stops small stick drift from flipping the facing.
         if (Mathf.Abs(v.x) > 0.1f) 
             lastRememberedInput = v.x;
+    }
+
+    void OnMoveCanceled(InputAction.CallbackContext ctx)
+    {
+        // Keeps only the sign, so the facing survives the stick returning to centre.
+        lastRememberedInput = lastRememberedInput >= 0f ? +1f : -1f;
     }
 
     void OnAttack(InputAction.CallbackContext ctx)

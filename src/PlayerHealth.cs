@@ -77,7 +77,7 @@ public class PlayerHealth : MonoBehaviour
         // Blocks further hits for one second after a hit that leaves the player alive.
         if (isInvincible) return;
         currentIntensity = hitVignetteIntensity;
-        vignette.intensity.Override(currentIntensity);
+        if (vignette != null) vignette.intensity.Override(currentIntensity);
 
         currentHealth -= damage;
         Debug.Log("Player Health: " + currentHealth);

@@ -218,10 +218,10 @@ public class JobTests
         var enemy = Get<EnemyHealth>("Enemy");
         Assert.Equal(100, enemy.health);
         Run("Attack", "wait 0.5");
-        int health = enemy.health;
-        Assert.InRange(health, 1, 90);
-        Run("wait 0.5");
-        Assert.Equal(health, enemy.health);
+        Assert.Equal(90, enemy.health);
+        Run("wait 0.5", "Attack", "wait 0.5");
+        Assert.Equal(80, enemy.health);
+        enemy.health = 10;
         Run("Attack", "wait 0.5");
         Assert.Null(Find("Enemy"));
     }
@@ -242,6 +242,12 @@ public class JobTests
         Assert.Equal(1f, Get<SpriteRenderer>("Player").color.a);
         Run("send Player TakeDamage 1");
         Assert.Equal(3f, health.GetFloat("Health"));
+        // A profile without a vignette still takes the hit.
+        SceneManager.LoadScene("Level 1");
+        Host.Frame(0f);
+        Get<Volume>("PostProcess").profile = new VolumeProfile();
+        Run("wait 0.1", "send Player TakeDamage 1");
+        Assert.Equal(4f, Get<Animator>("HUD").GetFloat("Health"));
     }
 
     [Fact]
