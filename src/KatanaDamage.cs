@@ -31,7 +31,7 @@ public class KatanaDamage : MonoBehaviour
             enemyHealth = collision.GetComponent<EnemyHealth>();
         }
         else return;
-        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && enemyHealth != null && hitThisSwing.Add(enemyHealth)) // Ensure player is swinging
+        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && hitThisSwing.Add(enemyHealth)) // Ensure player is swinging
         {
             enemyHealth.TakeDamage(damage);            
         }
@@ -48,7 +48,7 @@ public class KatanaDamage : MonoBehaviour
             enemyHealth = collision.GetComponent<EnemyHealth>();
         }
         else return;
-        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && enemyHealth != null && hitThisSwing.Add(enemyHealth)) // Ensure player is swinging
+        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && hitThisSwing.Add(enemyHealth)) // Ensure player is swinging
         {
             enemyHealth.TakeDamage(damage);           
         }
