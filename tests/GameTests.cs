@@ -12,7 +12,7 @@ using Xunit;
 // The engine's state is static, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
     // Starts a scene as a new run of the game would, then runs the example's commands.
     static void Start(string scene, params string[] commands)
